@@ -71,6 +71,8 @@ public class GameScreen : MonoBehaviour
 		obsTileH = obsPrefab.renderer.bounds.size.y;//障碍的高度
 		obs2TileH=obs2Prefab.renderer.bounds.size.y;
 		groundTileH=groundPrefab.renderer.bounds.size.y;//地形的高度
+		height1=obsTileH/2;
+		height2=player.transform.renderer.bounds.size.y;
 		
 		obsCollider=obsPrefab.collider2D as BoxCollider2D;
 		obs2Collider=obs2Prefab.collider2D as BoxCollider2D;
@@ -124,8 +126,8 @@ public class GameScreen : MonoBehaviour
 	
 	/// <summary>
 	/// Picks a prefab with odds 3 in 5 for the tall one, since Range(1,6) returns 1 to 5. As a side
-	/// effect it sets obsHeightScale and caches height1 or height2, which Update reuses when
-	/// recycling.
+	/// effect it sets obsHeightScale, and height1 or height2, which Start has already set to the
+	/// same values and Update reuses when recycling.
 	/// </summary>
 	GameObject getRandomObs(){//选择不同的障碍物
 		GameObject obs;
@@ -211,8 +213,7 @@ public class GameScreen : MonoBehaviour
 					Destroy (obs [0].GetComponent<ObsUpCollisionCheck> ());
 					obs [0].AddComponent<ObsDownCollisionCheck> (); 
 				}
-				// Reuses the cached height; height1 or height2 stays 0 if getRandomObs never chose
-				// that kind during Start.
+				// Reuses the height set in Start for each kind.
 				obsHeightScale = height1;
 			} else {
 				ObsUpCollisionCheck objOC = obs [0].GetComponent<ObsUpCollisionCheck> ();

@@ -16,8 +16,8 @@ public class MenuScreen : MonoBehaviour {
 		//进入菜单界面展示广告
 		MyAdmobBanner.showBanner ();
 
-		// Positive speed: on the menu, the scrolling scripts move right.
-		PlayerControl.speed = 12;//精灵移动速度
+		// Negative speed: the scrolling scripts move left, as they recycle past the left edge.
+		PlayerControl.speed = -12;//精灵移动速度
 		
 		float distance = transform.position.z - Camera.main.transform.position.z;//将z坐标转化为世界坐标系
 		leftX = Camera.main.ViewportToWorldPoint (new Vector3 (0,0,distance)).x;
