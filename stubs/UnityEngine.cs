@@ -343,8 +343,8 @@ namespace UnityEngine {
 				script.Send("Start");
 			}
 			foreach (MonoBehaviour script in Scripts()) {
-				// A script destroyed earlier in this frame gets no Update.
-				if (script.enabled && script.gameObject.components.Contains(script))
+				// A script added this frame waits for its Start; one destroyed this frame gets no Update.
+				if (script.started && script.enabled && script.gameObject.components.Contains(script))
 					script.Send("Update");
 			}
 			List<(IEnumerator routine, float until)> waiting = coroutines;
