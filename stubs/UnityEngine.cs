@@ -169,7 +169,7 @@ namespace UnityEngine {
 
 	public class AudioClip : Object {}
 
-	public enum AudioRolloffMode { Logarithmic, Linear }
+	public enum AudioRolloffMode { Linear }
 
 	public class AudioSource : Behaviour {
 		public bool playOnAwake = true;
