@@ -26,9 +26,8 @@ public class GameTests {
 	}
 
 	static float[] Numbers(string list){
-		// Words such as an obstacle's kind are passed over.
-		float n = 0;
-		return list.Split(',', ':').Where(s => float.TryParse(s, CultureInfo.InvariantCulture, out n)).Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+		// An obstacle's kind, a word, is passed over.
+		return list.Split(',', ':').Where(s => !char.IsLetter(s[0])).Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
 	}
 
 	static float Number(Dictionary<string, string> status, string key){
