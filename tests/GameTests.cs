@@ -11,6 +11,7 @@ using Xunit;
 public class GameTests {
 	const int FirstObstacleTall = 1;//Random.seed whose first pick is the tall kind
 	const int SixFloatingThenTall = 624;//first six picks floating, the first recycled one tall
+	const int SixTallThenFloating = 9;
 	readonly StringWriter printed = new StringWriter();
 
 	public GameTests(){
@@ -96,6 +97,8 @@ public class GameTests {
 		GameObject recycled = EngineHost.objects.First(o => o.name.StartsWith("obs"));
 		Assert.Equal(1.2f, recycled.renderer.bounds.size.y);
 		Assert.Equal(1f, ((BoxCollider2D)recycled.collider2D).size.y);
+		UnityEngine.Random.seed = SixTallThenFloating;
+		Assert.EndsWith(":-1.50:up", Play("game", "2.43", "tap", "1")["obs"].Split(',')[0]);//a jump clears the first tall one
 	}
 
 	[Fact]
