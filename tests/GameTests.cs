@@ -11,7 +11,7 @@ using Xunit;
 public class GameTests {
 	const int FirstObstacleTall = 1;//Random.seed whose first pick is the tall kind
 	const int SixFloatingThenTall = 624;//first six picks floating, the first recycled one tall
-	const int SixTallThenFloating = 9;
+	const int SixTallThenFloating = 9;//first six picks tall, the first recycled one floating
 	readonly StringWriter printed = new StringWriter();
 
 	public GameTests(){
